@@ -45,6 +45,7 @@ public class SurvivalModeManager : MonoBehaviour {
 
 	void Start(){
 		Application.targetFrameRate = 60;
+		Time.timeScale = 1;
 		if( m_instance == null )
 			m_instance = this;
 		InvokeRepeating("TimerTick",1,1);
