@@ -69,7 +69,7 @@ public static class Program {
 		if (SceneManager.GetActiveScene().buildIndex == 0) return "scene 0";
 		var text = m.WayTextPresentation;
 		var player = m.Player.transform;
-		return $"scene 1 | clock {m.TimerText.text} | banner {(On(text.transform.parent.parent.gameObject) == 1 ? text.text : "hidden")}"
+		return $"scene 1 | clock {m.TimerText.text} | banner {(text.transform.parent.parent.gameObject.activeSelf ? text.text : "hidden")}"
 			+ $" | chasing {Object.FindObjectsOfType<AI>().Count(a => a.followPlayer)} | kills {m.Killed.text} | health {m.Health.value}"
 			+ $" | panels {string.Concat(m.LevelPanels.Select(On))} | revive {On(m.RevivePanel)} | player {On(m.Player)} in car {player.parent == m.Car.transform}"
 			+ $" height {player.localPosition.Y} walking {m.Player.GetComponent<FPSRigidBodyWalker>().enabled} | cash {m.TotalCash.text}"
