@@ -1,4 +1,4 @@
-// The start, in the engine's part: builds the survival scene, plays frames, relays keys and buttons from stdin.
+// The start, in the engine's part: builds the scene, plays frames, relays keys and buttons from stdin.
 using System.Globalization;
 using System.Linq;
 using UnityEngine;

@@ -116,7 +116,7 @@ void TimerTick(){
 		
 		Health.value = play.hitPoints;
 
-		if(Input.GetKeyUp(KeyCode.Escape))
+		if(Input.GetKeyUp(KeyCode.Escape) && (Paused || LevelPanels [5].activeSelf))
 		{
 			PausedBtnFun ();
 		}
@@ -237,6 +237,7 @@ void TimerTick(){
 	}
 	public void HomeBtnFun()
 	{
+		Time.timeScale = 1;
 		// Build index 0 is loaded as the home scene.
 		SceneManager.LoadScene (0);
 		if (AdsManager.instance) {

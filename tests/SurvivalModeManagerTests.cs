@@ -38,7 +38,7 @@ public class SurvivalModeManagerTests {
 	[Fact]
 	public void DeathShowsRevivePanelAndFailureSavesCash() {
 		var cash = PlayerPrefs.GetInt("TotalCash") + 10;
-		Assert.Matches("panels 000100 . revive 1 . player 0 .*timeScale 0", Play("7", "kill", "PlayerDiedFun"));
+		Assert.Matches("panels 000100 . revive 1 . player 0 .*timeScale 0", Play("7", "kill", "PlayerDiedFun", "Escape"));
 		Assert.Matches($"panels 010010 . revive 0 . player 1 .*cash {cash} saved {cash} ", Play("LevelFailedFun"));
 	}
 
@@ -48,6 +48,7 @@ public class SurvivalModeManagerTests {
 		Assert.EndsWith("ads 0", Play("2", "LevelCompletedFun", "0.4"));
 		Assert.Matches("clock 2 .*panels 001010 .*ads 1$", Play("1"));
 		Assert.Matches($"clock 1 .*level {level} . timeScale 1 ", Play("Escape", "NextBtnFun", "1.1"));
-		Assert.Equal("scene 0", Play("HomeBtnFun"));
+		Assert.Equal("scene 0", Play("Escape", "HomeBtnFun"));
+		Assert.Equal(1, Time.timeScale);
 	}
 }
