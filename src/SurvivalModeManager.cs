@@ -97,7 +97,7 @@ public class SurvivalModeManager : MonoBehaviour {
 
 		// Random.Range with ints excludes the upper bound, so this needs GenerationPoints to hold
 		// at least 6 entries. Only the first prefab is ever used.
-		GameObject Enemy=(GameObject)Instantiate(PrefabeToGenerate[0],  GenerationPoints[Random.Range(0,6)].position,Quaternion.identity);
+		GameObject Enemy=Instantiate(PrefabeToGenerate[0],  GenerationPoints[Random.Range(0,6)].position,Quaternion.identity);
 		Enemy.GetComponent<CharacterDamage>().onDie.AddListener(EnemyKilled);
 		Enemy.GetComponent<AI>().standWatch=false;
 		Enemy.GetComponent<AI>().followPlayer=true;
