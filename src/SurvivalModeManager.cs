@@ -71,20 +71,20 @@ public class SurvivalModeManager : MonoBehaviour {
 		// Called once per wave. It grows the kill target before spawning starts, so EnemyKilled
 		// compares against the new total.
 		adding += WayNumbering[m_currentWayIndex];
-		InvokeRepeating ("WaitForTIme", 2f, 0.5f);
+		InvokeRepeating ("SpawnTick", 2f, 0.5f);
 
 		WayTextPresentation.transform.parent.parent.gameObject.SetActive (true);
 		WayTextPresentation.text = "Wave  :  " + (m_currentWayIndex+1).ToString ();
 		Invoke("wait2",1f);
 	}
-	void WaitForTIme(){
+	void SpawnTick(){
 		NumberCreated++;
 
 		// NumberCreated starts at -1 and is incremented before the check, so a wave of N spawns N
 		// enemies and the N+1th tick ends it. For example, with WayNumbering[i] = 3 there are
 		// spawns on counts 0, 1 and 2, and the stop comes on 3.
 		if( NumberCreated==(WayNumbering[m_currentWayIndex])){
-				CancelInvoke ("WaitForTIme");
+				CancelInvoke ("SpawnTick");
 				NumberCreated=-1;
 			m_currentWayIndex++;
 			// The last wave entry is clamped, so after the final configured wave every further
@@ -171,7 +171,7 @@ void TimerTick(){
 
 		CancelInvoke ("TimerTick");
 		CancelInvoke ("WayGenerations");
-		CancelInvoke ("WaitForTIme");
+		CancelInvoke ("SpawnTick");
 		CancelInvoke ("wait2");
 
 		ChangeToSpecificPanel(2);
@@ -195,7 +195,7 @@ void TimerTick(){
 
 		CancelInvoke ("TimerTick");
 		CancelInvoke ("WayGenerations");
-		CancelInvoke ("WaitForTIme");
+		CancelInvoke ("SpawnTick");
 		CancelInvoke ("wait2");
 
 		ChangeToSpecificPanel(1);
