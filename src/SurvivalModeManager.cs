@@ -40,7 +40,7 @@ public class SurvivalModeManager : MonoBehaviour {
 
 
 	private int NumberCreated = -1;
-	int adding;
+	int killTarget;
 
 
 	void Start(){
@@ -70,7 +70,7 @@ public class SurvivalModeManager : MonoBehaviour {
 
 		// Called once per wave. It grows the kill target before spawning starts, so EnemyKilled
 		// compares against the new total.
-		adding += WayNumbering[m_currentWayIndex];
+		killTarget += WayNumbering[m_currentWayIndex];
 		InvokeRepeating ("SpawnTick", 2f, 0.5f);
 
 		WayTextPresentation.transform.parent.parent.gameObject.SetActive (true);
@@ -251,10 +251,10 @@ void TimerTick(){
 
 		TotalKilled++;
 
-		// adding is the running total of all wave sizes so far. For example, waves of 3 and 5 give
+		// killTarget is the running total of all wave sizes so far. For example, waves of 3 and 5 give
 		// 8, so the next wave starts only when the cumulative kill count reaches exactly 8. An
 		// enemy whose onDie fires twice would skip the match.
-		if (TotalKilled == adding) {
+		if (TotalKilled == killTarget) {
 			Invoke ("WayGenerations", 1f);
 		}
 	}
