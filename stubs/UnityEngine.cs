@@ -16,7 +16,7 @@ namespace UnityEngine {
 			foreach (var c in original.components) g.Add(c.GetType());
 			return g;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object => GameObject.all.SelectMany(g => g.components.OfType<T>()).ToArray();
+		public static T[] FindObjectsOfType<T>() => GameObject.all.SelectMany(g => g.components.OfType<T>()).ToArray();
 		public static void Destroy(GameObject g) => GameObject.all.Remove(g);
 	}
 
