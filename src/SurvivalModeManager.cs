@@ -75,7 +75,7 @@ public class SurvivalModeManager : MonoBehaviour {
 
 		WayTextPresentation.transform.parent.parent.gameObject.SetActive (true);
 		WayTextPresentation.text = "Wave  :  " + (m_currentWayIndex+1).ToString ();
-		Invoke("wait2",1f);
+		Invoke("HideBanner",1f);
 	}
 	void SpawnTick(){
 		NumberCreated++;
@@ -102,7 +102,7 @@ public class SurvivalModeManager : MonoBehaviour {
 		Enemy.GetComponent<AI>().standWatch=false;
 		Enemy.GetComponent<AI>().followPlayer=true;
 		} 
-	void wait2(){
+	void HideBanner(){
 	
 		WayTextPresentation.transform.parent.parent.gameObject.SetActive (false);
 	}
@@ -172,7 +172,7 @@ void TimerTick(){
 		CancelInvoke ("TimerTick");
 		CancelInvoke ("WayGenerations");
 		CancelInvoke ("SpawnTick");
-		CancelInvoke ("wait2");
+		CancelInvoke ("HideBanner");
 
 		ChangeToSpecificPanel(2);
 		LevelPanels [4].SetActive (true);
@@ -196,7 +196,7 @@ void TimerTick(){
 		CancelInvoke ("TimerTick");
 		CancelInvoke ("WayGenerations");
 		CancelInvoke ("SpawnTick");
-		CancelInvoke ("wait2");
+		CancelInvoke ("HideBanner");
 
 		ChangeToSpecificPanel(1);
 		LevelPanels [4].SetActive (true);
